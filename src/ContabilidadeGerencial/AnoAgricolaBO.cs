@@ -1,10 +1,8 @@
 using DataTransfer.DTO;
 using Domain.interfaces;
 using Domain.service;
-using Domain.TypeExtension;
 using Infra.TypeExtension;
 using Newtonsoft.Json;
-using MobileDataTransfer.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,7 +4,6 @@ using Domain.interfaces;
 using Domain.service;
 using Infra.TypeExtension;
 using DataTransfer.DTO;
-using MobileDataTransfer.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

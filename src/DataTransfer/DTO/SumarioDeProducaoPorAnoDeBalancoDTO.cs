@@ -1,0 +1,8 @@
+namespace DataTransfer.DTO
+{
+    public class SumarioDeProducaoPorAnoDeBalancoDTO
+    {
+        public int AnoDeBalanco { get; set; }
+        public decimal Quantidade { get; set; }
+    }
+}
