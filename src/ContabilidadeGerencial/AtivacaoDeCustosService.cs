@@ -184,15 +184,13 @@ namespace Domain.ContabilidadeGerencial
                         }
                     }
                 }
-                // Both this line and the one after the cost of goods sold posting leave the
-                // method. So only the first year that passes the skips above is ever posted.
-                if (valorDoAjusteDeCmv == Decimal.Zero) return;
+                // With nothing left for cost of goods sold, the next year follows.
+                if (valorDoAjusteDeCmv == Decimal.Zero) continue;
                 // This lookup can come back empty, when sales are zero and the whole amount falls
                 // on cost of goods sold.
                 var vendasDoAno = vendasLookup[saldoContabil.AnoDeBalanco].ToList();
                 var lancamentoDeCmv = ativacao.ContabilizaAjusteDeCmv(valorDoAjusteDeCmv, vendasDoAno, dataDoBalanco);
                 Repositorio.LancamentosContabeis.Salva(lancamentoDeCmv);
-                return;
             }
         }
     }
