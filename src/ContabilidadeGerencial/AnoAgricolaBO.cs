@@ -158,7 +158,7 @@ namespace Domain.ContabilidadeGerencial
             List<MovimentoContabilDTO> movimentos)
         {
             var contaParaLancarLucro = repositorio.ContasContabeis.ConsultaContaParametrizada("CONTA_CONTABIL_LUCROS");
-            if (contaParaLancarLucro == null) throw new Exception("Conta de lucros e prejuízos definida!");
+            if (contaParaLancarLucro == null) throw new Exception("Conta de lucros e prejuízos não definida!");
             contaParaLancarLucro.Repositorio = repositorio;
             var lancamento = new LancamentoContabilDTO()
             {
