@@ -1,8 +1,4 @@
 using DataTransfer.DTO;
-using Domain.interfaces;
-using Domain.service;
-using Infra.TypeExtension;
-using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;

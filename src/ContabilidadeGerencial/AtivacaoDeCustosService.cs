@@ -1,5 +1,3 @@
-using Domain.ControleAgricola;
-using Domain.Estoques;
 using Domain.interfaces;
 using Domain.service;
 using Infra.TypeExtension;
