@@ -77,8 +77,7 @@ namespace Domain.ContabilidadeGerencial
             var sumarios = SumarioDeProducaoReader.ListaSumarios(itemDeComando.IdEmpresa, itemDeComando.IdAnoAgricola, itemDeComando.IdCultura);
             var sumarioDeVendas = SumarioDeVendasReader.ListaSumarios(itemDeComando.IdEmpresa, itemDeComando.IdAnoAgricola, itemDeComando.IdCultura);
             var saldosEmEstoque = SaldoEmEstoqueReader.ListaSaldos(itemDeComando.IdEmpresa, itemDeComando.IdCultura);
-            // The Any check keeps the sum at zero on an empty list.
-            decimal quantidadeTotalProduzida = sumarios.Any() ? sumarios.Sum(p => p.Quantidade) : Decimal.Zero;
+            decimal quantidadeTotalProduzida = sumarios.Sum(p => p.Quantidade);
             // With no production there is nothing to spread the balance by. Only the activation
             // already posted is saved here.
             if (quantidadeTotalProduzida == Decimal.Zero)
